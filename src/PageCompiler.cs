@@ -1,0 +1,300 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json;
+
+public class PageCompiler
+{
+
+    private static string tempPath = filemanagement.tempPath;
+    private static string mwebDir = filemanagement.mwebDir;
+    public static string filePath = tempPath + mwebDir;
+    public static string fileName = "index.mweb";
+    public static string outPutFileType = ".html";
+    public static bool commandsUsed = false;
+
+    public static void GetMweb()
+
+    {
+
+    }
+
+
+    public static void runProj()
+
+    {
+
+        string cmdStartPath = Path.ChangeExtension(Path.GetDirectoryName(@filemanagement.TXTfile) + "\\" + filemanagement.userFileName, PageCompiler.outPutFileType);
+        Console.WriteLine("Checking " + cmdStartPath);
+        if (File.Exists(cmdStartPath))
+        {
+            Console.WriteLine("Opening: " + cmdStartPath + " as html");
+            Console.WriteLine("CMD: " + cmdStartPath);
+            System.Diagnostics.Process process = System.Diagnostics.Process.Start(cmdStartPath);
+
+
+
+
+        }
+        else
+            printmessage.error("HTML file not found");
+
+    }
+
+    public static void exportProj()
+
+    {
+
+        string cmdStartPath = Path.ChangeExtension(Path.GetDirectoryName(@filemanagement.TXTfile) + "\\" + filemanagement.userFileName, PageCompiler.outPutFileType);
+        string exportFolder = filemanagement.userFileDir;
+        Console.WriteLine("Checking " + cmdStartPath);
+        Console.WriteLine(cmdStartPath);
+        if (File.Exists(cmdStartPath))
+        {
+
+            string copyPATH = Path.ChangeExtension(exportFolder + "\\Exported\\" + filemanagement.userFileName, PageCompiler.outPutFileType);
+            string targetDir = exportFolder + "\\Exported\\";
+
+            if (Directory.Exists(targetDir))
+            {
+                if (File.Exists(copyPATH))
+                {
+                    File.Delete(copyPATH);
+                }
+            }
+            if (!Directory.Exists(targetDir))
+            {
+                Directory.CreateDirectory(targetDir);
+                Console.WriteLine("CREATING dir" + targetDir);
+            }
+
+
+
+
+
+
+            Console.WriteLine("Exporting: " + cmdStartPath + " to " + copyPATH);
+            File.Move(cmdStartPath, copyPATH);
+
+
+        }
+        else
+            printmessage.error("HTML file not found");
+
+    }
+
+
+    public static void beginCompile(string[] commands)
+    {
+        string aspectPath = @filemanagement.TXTfile;
+        string workSpace = filemanagement.userFileDir + "\\";
+        Console.WriteLine("Compile starting");
+
+        Console.WriteLine("...");
+        Console.WriteLine("Compile started");
+
+        Console.WriteLine("Checking for propper page start");
+
+        string[] allaspectTxt = File.ReadAllLines(aspectPath);
+
+        string projectjsonFile = workSpace + allaspectTxt[0];
+        printmessage.data(projectjsonFile);
+
+        if (allaspectTxt[1] != "^html")
+        {
+            printmessage.error("Html startup aspect not found on line 2");
+        }
+        else if (allaspectTxt[2] != "^head")
+        {
+            printmessage.error("head aspect not found on line 3");
+        }
+        else if (allaspectTxt[3] != "^body")
+        {
+            printmessage.error("body aspect not found on line 4");
+
+        }
+
+
+        else
+        {
+            Console.WriteLine("Checking for proper page end");
+            int aspectNumber = 0;
+
+
+            string spectTxtLengt = allaspectTxt.Length.ToString();
+
+            int.TryParse(spectTxtLengt, out aspectNumber);
+            aspectNumber = aspectNumber - 1;
+            Console.WriteLine(allaspectTxt[aspectNumber]);
+            if (allaspectTxt[aspectNumber] != "^end")
+            {
+
+                printmessage.error("^end aspect not found on line " + aspectNumber);
+            }
+            else
+            {
+
+                bool CommandExport = false;
+                if (commandsUsed == true)
+                {
+                    foreach (string command in commands)
+                    {
+                        
+                        if (command == "-export")
+                            CommandExport = true;
+                    }
+                }
+                Console.WriteLine("Asoccianting ^aspects with json code");
+                using (StreamReader r = new StreamReader(projectjsonFile))
+                {
+                    string json = r.ReadToEnd();
+                    dynamic item = JsonConvert.DeserializeObject<List<ProjectObJ>>(json);
+                    List<string> AllAspectCodes = new List<string>();
+                    outPutFileType = item[0].code[3];
+
+
+
+
+                    if (item[0].aspect != "^System")
+                    {
+                        printmessage.error("Project.json missing ^System on aspect 0");
+                        return;
+                    }
+                    if (CommandExport == false)
+                    {
+                        string pathrRepayment = item[0].code[1];
+
+
+
+                        string temppathrRepayment = Path.GetFullPath(pathrRepayment)
+                       .TrimEnd(Path.DirectorySeparatorChar);
+
+                        string dirName = Path.GetFileName(temppathrRepayment);
+
+
+                        string temppathrRepayment2 = Path.GetFullPath(pathrRepayment)
+                       .TrimEnd(Path.DirectorySeparatorChar);
+
+                        string dirName2 = Path.GetFileName(temppathrRepayment);
+                        string importedPath = item[0].code[2];
+                        Console.WriteLine(dirName);
+                        filemanagement.CopyDirectory(importedPath, filemanagement.tempPath + filemanagement.mwebDir, true, "\\" + dirName2 + "\\");
+                        filemanagement.CopyDirectory(pathrRepayment, filemanagement.tempPath + filemanagement.mwebDir, true, "\\" + dirName + "\\");
+                    }
+                    bool contin = false;
+                    foreach (string aspect in allaspectTxt)
+                    {
+
+
+
+                        string[] aspectSplit = aspect.Split('&');
+                        string aspectName = aspectSplit[0];
+
+                        int knowIsRigth = item.Count;
+                        int inb = 0;
+
+                        while (inb != knowIsRigth)
+                        {
+
+
+                            if (aspectName == item[inb].aspect)
+                            {
+
+                                printmessage.data(aspectName + " == " + item[inb].aspect);
+
+
+                                if (aspectName == "^end")
+                                {
+
+
+                                    AllAspectCodes.Add("<! –– MADE WITH THE HELP OF MWEB v1.0 ––>");
+                                    AllAspectCodes.Add("<! –– MWEB FROM 'https://tools.example/'' ––>");
+                                    AllAspectCodes.Add("<! –– THANK YOU FOR USING MWEB*/ ––>");
+
+                                }
+                                if (aspectName == "^head")
+                                {
+                                    if (CommandExport == false || contin == false)
+                                    {
+                                        contin = false;
+                                        AllAspectCodes.Add("<link rel='stylesheet' href='" + item[0].code[0] + "'>");
+                                    }
+
+
+
+                                }
+
+                                int indexPosition2 = 1;
+
+
+
+
+                                foreach (string varibale in item[inb].code)
+                                { // checks for varibales
+
+
+
+
+
+
+                                    string varibaletoPush = varibale;
+                                    //THIS IS FOR IF ANY VARIBALES NEED EXTRA STUFF
+                                    //AFTER THEM!!!
+                                    foreach (string var_getmore in item[inb].varibles)
+                                    {
+                                        if (varibale == var_getmore)
+                                        {
+                                            varibaletoPush = aspectSplit[indexPosition2]; //PUSHES OTHER VARIBLES except for first.
+                                        }
+
+                                        indexPosition2++;
+                                    }
+
+
+
+                                    Console.WriteLine(" " + aspectName + "(code) = " + varibaletoPush);
+
+                                    AllAspectCodes.Add(varibaletoPush);
+                                }
+                                foreach (string dataChecking in item[inb].varibles)
+                                { // checks for varibales
+
+                                    Console.WriteLine(dataChecking);
+                                }
+
+
+                            }
+                            inb++;
+
+                        }
+
+                        Console.WriteLine(" ");
+                    }
+
+
+
+                    Console.WriteLine("Writing Aspect to html");
+
+
+                    string[] aspect_test = AllAspectCodes.ToArray();
+                    Console.WriteLine(filemanagement.tempPath + filemanagement.mwebDir + "jsonCode.txt");
+                    filemanagement.writeToTxt(aspect_test, filemanagement.tempPath + filemanagement.mwebDir + "jsonCode.txt");
+                }
+                Console.WriteLine(" ");
+                Console.WriteLine(" ");
+                Console.WriteLine(" ");
+                Console.WriteLine(" ");
+
+                printmessage.finished();
+
+
+
+            }
+
+
+
+        }
+    }
+
+
+}

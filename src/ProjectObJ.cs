@@ -1,0 +1,15 @@
+/*
+ * Plain data holder: an aspect string with code-line and variable arrays.
+ */
+using Newtonsoft.Json;
+
+
+
+
+public class ProjectObJ
+{
+    public string aspect { get; set; }
+    public string[] Code { get; set; }
+    public string[] varibles { get; set; }
+
+}
