@@ -22,7 +22,7 @@ public class printmessage
         Console.WriteLine("Error: " + reason);
         Console.ResetColor();
     }
-    public static void Data(string reason) {
+    public static void data(string reason) {
         Console.ForegroundColor = ConsoleColor.Yellow;
         Console.WriteLine("DATA: " + reason);
         Console.ResetColor();
