@@ -24,7 +24,7 @@ public class PageCompiler
 
     {
 
-        string cmdStartPath = Path.ChangeExtension(Path.GetDirectoryName(@filemanagement.TXTfile) + "\\" + filemanagement.userFileName, PageCompiler.outPutFileType);
+        string cmdStartPath = Path.ChangeExtension(Path.GetDirectoryName(@filemanagement.TXTfile) + Path.DirectorySeparatorChar + filemanagement.userFileName, PageCompiler.outPutFileType);
         Console.WriteLine("Checking " + cmdStartPath);
         if (File.Exists(cmdStartPath))
         {
@@ -45,15 +45,15 @@ public class PageCompiler
 
     {
 
-        string cmdStartPath = Path.ChangeExtension(Path.GetDirectoryName(@filemanagement.TXTfile) + "\\" + filemanagement.userFileName, PageCompiler.outPutFileType);
+        string cmdStartPath = Path.ChangeExtension(Path.GetDirectoryName(@filemanagement.TXTfile) + Path.DirectorySeparatorChar + filemanagement.userFileName, PageCompiler.outPutFileType);
         string exportFolder = filemanagement.userFileDir;
         Console.WriteLine("Checking " + cmdStartPath);
         Console.WriteLine(cmdStartPath);
         if (File.Exists(cmdStartPath))
         {
 
-            string copyPATH = Path.ChangeExtension(exportFolder + "\\Exported\\" + filemanagement.userFileName, PageCompiler.outPutFileType);
-            string targetDir = exportFolder + "\\Exported\\";
+            string copyPATH = Path.ChangeExtension(exportFolder + Path.DirectorySeparatorChar + "Exported" + Path.DirectorySeparatorChar + filemanagement.userFileName, PageCompiler.outPutFileType);
+            string targetDir = exportFolder + Path.DirectorySeparatorChar + "Exported" + Path.DirectorySeparatorChar;
 
             if (Directory.Exists(targetDir))
             {
@@ -87,7 +87,7 @@ public class PageCompiler
     public static void beginCompile(string[] commands)
     {
         string aspectPath = @filemanagement.TXTfile;
-        string workSpace = filemanagement.userFileDir + "\\";
+        string workSpace = filemanagement.userFileDir + Path.DirectorySeparatorChar;
         Console.WriteLine("Compile starting");
 
         Console.WriteLine("...");
@@ -150,7 +150,6 @@ public class PageCompiler
                     string json = r.ReadToEnd();
                     dynamic item = JsonConvert.DeserializeObject<List<ProjectObJ>>(json);
                     List<string> AllAspectCodes = new List<string>();
-                    outPutFileType = item[0].code[3];
 
 
 
@@ -160,6 +159,7 @@ public class PageCompiler
                         printmessage.error("Project.json missing ^System on aspect 0");
                         return;
                     }
+                    outPutFileType = item[0].code[3];
                     if (CommandExport == false)
                     {
                         string pathrRepayment = item[0].code[1];
@@ -178,8 +178,8 @@ public class PageCompiler
                         string dirName2 = Path.GetFileName(temppathrRepayment);
                         string importedPath = item[0].code[2];
                         Console.WriteLine(dirName);
-                        filemanagement.CopyDirectory(importedPath, filemanagement.tempPath + filemanagement.mwebDir, true, "\\" + dirName2 + "\\");
-                        filemanagement.CopyDirectory(pathrRepayment, filemanagement.tempPath + filemanagement.mwebDir, true, "\\" + dirName + "\\");
+                        filemanagement.CopyDirectory(importedPath, filemanagement.tempPath + filemanagement.mwebDir, true, Path.DirectorySeparatorChar + dirName2 + Path.DirectorySeparatorChar);
+                        filemanagement.CopyDirectory(pathrRepayment, filemanagement.tempPath + filemanagement.mwebDir, true, Path.DirectorySeparatorChar + dirName + Path.DirectorySeparatorChar);
                     }
                     bool contin = false;
                     foreach (string aspect in allaspectTxt)
@@ -224,7 +224,6 @@ public class PageCompiler
 
                                 }
 
-                                int indexPosition2 = 1;
 
 
 
@@ -237,6 +236,7 @@ public class PageCompiler
 
 
 
+                                    int indexPosition2 = 1;
                                     string varibaletoPush = varibale;
                                     //THIS IS FOR IF ANY VARIBALES NEED EXTRA STUFF
                                     //AFTER THEM!!!

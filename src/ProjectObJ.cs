@@ -9,7 +9,7 @@ using Newtonsoft.Json;
 public class ProjectObJ
 {
     public string aspect { get; set; }
-    public string[] Code { get; set; }
+    public string[] code { get; set; }
     public string[] varibles { get; set; }
 
 }

@@ -19,7 +19,7 @@ public class filemanagement
     /// concatenation.
     /// </summary>
     public static string tempPath = Path.GetTempPath();
-    public static string mwebDir = "mweb\\";
+    public static string mwebDir = "mweb" + Path.DirectorySeparatorChar;
     public static string permDir = "762rhui78s8/";
     public static string HTMLfileName = "index.html";
     /// <summary>
@@ -179,8 +179,8 @@ public class filemanagement
             string fileType = PageCompiler.outPutFileType;
             // The new name uses the stem of userFileName in TXTfile's folder, e.g.
             // tempPath\mweb\page.txt with page.mweb and type html becomes page.html.
-            File.Move(path, Path.ChangeExtension(Path.GetDirectoryName(path) + "\\" + userFileName, fileType));
-            HTMLfileName = Path.ChangeExtension(Path.GetDirectoryName(path) + "\\" + userFileName, fileType);
+            File.Move(path, Path.ChangeExtension(Path.GetDirectoryName(path) + Path.DirectorySeparatorChar + userFileName, fileType));
+            HTMLfileName = Path.ChangeExtension(Path.GetDirectoryName(path) + Path.DirectorySeparatorChar + userFileName, fileType);
             pathToHtmFile = Path.ChangeExtension(path, fileType);
 
             Console.WriteLine("New file path: " + pathToHtmFile);
