@@ -30,7 +30,14 @@ public class PageCompiler
         {
             Console.WriteLine("Opening: " + cmdStartPath + " as html");
             Console.WriteLine("CMD: " + cmdStartPath);
-            System.Diagnostics.Process process = System.Diagnostics.Process.Start(cmdStartPath);
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                System.Diagnostics.Process.Start("xdg-open", "\"" + cmdStartPath + "\"");
+            }
+            else
+            {
+                System.Diagnostics.Process process = System.Diagnostics.Process.Start(cmdStartPath);
+            }
 
 
 

@@ -18,6 +18,7 @@ public class MwebTests
             RedirectStandardOutput = true,
             WorkingDirectory = workDir ?? Directory.GetCurrentDirectory(),
         };
+        start.EnvironmentVariables["BROWSER"] = "cat"; // xdg-open hands the page to cat in place of a browser
         using (var process = Process.Start(start))
         {
             process.StandardInput.Write(input);
@@ -71,6 +72,21 @@ public class MwebTests
             "<h1>", "Hello", "</h1>", "<p>", "First para", "</p>",
             "<! –– MADE WITH THE HELP OF MWEB v1.0 ––>", "<! –– MWEB FROM 'https://tools.example/'' ––>",
             "<! –– THANK YOU FOR USING MWEB*/ ––>", "</body></html>" }, Exported(dir));
+    }
+
+    [Fact]
+    public void RunOpensThePageInTheBrowser()
+    {
+        string dir = Site("run", Page);
+
+        string output = Mweb("site/index.mweb -fast", "", dir);
+
+        string mweb = Path.Combine(Path.GetTempPath(), "mweb");
+        string page = string.Join("\n", File.ReadAllLines(Path.Combine(mweb, "index.html"))) + "\n";
+        Assert.Contains("Ran index.mweb as .html", output);
+        // The compile echoes the page once; cat, standing in for the browser, prints it again.
+        Assert.Equal(3, output.Split(new[] { page }, StringSplitOptions.None).Length);
+        Assert.Equal(new[] { "extra.js", "style.css" }, Directory.GetFiles(Path.Combine(mweb, "assets")).Select(Path.GetFileName).OrderBy(f => f));
     }
 
     [Theory]
