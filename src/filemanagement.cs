@@ -69,7 +69,7 @@ public class filemanagement
     public static void passFileAsVars(string filename, string filepath) {
         userFileName = filename;
         userFilePath = filepath;
-        userFileDir =Path.GetDirectoryName( filepath);
+        userFileDir =Path.GetDirectoryName( Path.GetFullPath(filepath));
         if (userFilePath == "") {
             Console.WriteLine("No file. ");
         }

@@ -65,7 +65,7 @@ public class MwebTests
     {
         string dir = Site("export", Page);
 
-        string output = Mweb("site/index.mweb -export -fast", "", dir);
+        string output = Mweb("index.mweb -export -fast", "", Path.Combine(dir, "site"));
 
         Assert.Contains("exported index.mweb as .html", output);
         Assert.Equal(new[] { "<html>", "<link rel='stylesheet' href='assets/style.css'>", "<head></head>", "<body>",
