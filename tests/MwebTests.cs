@@ -86,7 +86,8 @@ public class MwebTests
         Assert.Contains("Ran index.mweb as .html", output);
         // The compile echoes the page once; cat, standing in for the browser, prints it again.
         Assert.Equal(3, output.Split(new[] { page }, StringSplitOptions.None).Length);
-        Assert.Equal(new[] { "extra.js", "style.css" }, Directory.GetFiles(Path.Combine(mweb, "assets")).Select(Path.GetFileName).OrderBy(f => f));
+        Assert.Equal(new[] { "style.css" }, Directory.GetFiles(Path.Combine(mweb, "assets")).Select(Path.GetFileName));
+        Assert.Equal(new[] { "extra.js" }, Directory.GetFiles(Path.Combine(mweb, "imports")).Select(Path.GetFileName));
     }
 
     [Theory]
