@@ -181,7 +181,7 @@ public class filemanagement
             // tempPath\mweb\page.txt with page.mweb and type html becomes page.html.
             File.Move(path, Path.ChangeExtension(Path.GetDirectoryName(path) + Path.DirectorySeparatorChar + userFileName, fileType));
             HTMLfileName = Path.ChangeExtension(Path.GetDirectoryName(path) + Path.DirectorySeparatorChar + userFileName, fileType);
-            pathToHtmFile = Path.ChangeExtension(path, fileType);
+            pathToHtmFile = HTMLfileName;
 
             Console.WriteLine("New file path: " + pathToHtmFile);
             Console.WriteLine("New file name: " + HTMLfileName);
