@@ -179,11 +179,11 @@ public class PageCompiler
                         string dirName = Path.GetFileName(temppathrRepayment);
 
 
-                        string temppathrRepayment2 = Path.GetFullPath(item[0].code[2])
+                        string importedPath = item[0].code[2];
+                        string temppathrRepayment2 = Path.GetFullPath(importedPath)
                        .TrimEnd(Path.DirectorySeparatorChar);
 
                         string dirName2 = Path.GetFileName(temppathrRepayment2);
-                        string importedPath = item[0].code[2];
                         Console.WriteLine(dirName);
                         filemanagement.CopyDirectory(importedPath, filemanagement.tempPath + filemanagement.mwebDir, true, Path.DirectorySeparatorChar + dirName2 + Path.DirectorySeparatorChar);
                         filemanagement.CopyDirectory(pathrRepayment, filemanagement.tempPath + filemanagement.mwebDir, true, Path.DirectorySeparatorChar + dirName + Path.DirectorySeparatorChar);
