@@ -169,24 +169,24 @@ public class PageCompiler
                     outPutFileType = item[0].code[3];
                     if (CommandExport == false)
                     {
-                        string pathrRepayment = item[0].code[1];
+                        string resourcePath = item[0].code[1];
 
 
 
-                        string temppathrRepayment = Path.GetFullPath(pathrRepayment)
+                        string fullResourcePath = Path.GetFullPath(resourcePath)
                        .TrimEnd(Path.DirectorySeparatorChar);
 
-                        string dirName = Path.GetFileName(temppathrRepayment);
+                        string resourceDirName = Path.GetFileName(fullResourcePath);
 
 
                         string importedPath = item[0].code[2];
-                        string temppathrRepayment2 = Path.GetFullPath(importedPath)
+                        string fullImportedPath = Path.GetFullPath(importedPath)
                        .TrimEnd(Path.DirectorySeparatorChar);
 
-                        string dirName2 = Path.GetFileName(temppathrRepayment2);
-                        Console.WriteLine(dirName);
-                        filemanagement.CopyDirectory(importedPath, filemanagement.tempPath + filemanagement.mwebDir, true, Path.DirectorySeparatorChar + dirName2 + Path.DirectorySeparatorChar);
-                        filemanagement.CopyDirectory(pathrRepayment, filemanagement.tempPath + filemanagement.mwebDir, true, Path.DirectorySeparatorChar + dirName + Path.DirectorySeparatorChar);
+                        string importedDirName = Path.GetFileName(fullImportedPath);
+                        Console.WriteLine(resourceDirName);
+                        filemanagement.CopyDirectory(importedPath, filemanagement.tempPath + filemanagement.mwebDir, true, Path.DirectorySeparatorChar + importedDirName + Path.DirectorySeparatorChar);
+                        filemanagement.CopyDirectory(resourcePath, filemanagement.tempPath + filemanagement.mwebDir, true, Path.DirectorySeparatorChar + resourceDirName + Path.DirectorySeparatorChar);
                     }
                     bool contin = false;
                     foreach (string aspect in allaspectTxt)
@@ -197,17 +197,17 @@ public class PageCompiler
                         string[] aspectSplit = aspect.Split('&');
                         string aspectName = aspectSplit[0];
 
-                        int knowIsRigth = item.Count;
-                        int inb = 0;
+                        int itemCount = item.Count;
+                        int itemIndex = 0;
 
-                        while (inb != knowIsRigth)
+                        while (itemIndex != itemCount)
                         {
 
 
-                            if (aspectName == item[inb].aspect)
+                            if (aspectName == item[itemIndex].aspect)
                             {
 
-                                printmessage.data(aspectName + " == " + item[inb].aspect);
+                                printmessage.data(aspectName + " == " + item[itemIndex].aspect);
 
 
                                 if (aspectName == "^end")
@@ -235,7 +235,7 @@ public class PageCompiler
 
 
 
-                                foreach (string varibale in item[inb].code)
+                                foreach (string varibale in item[itemIndex].code)
                                 { // checks for varibales
 
 
@@ -243,18 +243,18 @@ public class PageCompiler
 
 
 
-                                    int indexPosition2 = 1;
+                                    int indexPosition = 1;
                                     string varibaletoPush = varibale;
                                     //THIS IS FOR IF ANY VARIBALES NEED EXTRA STUFF
                                     //AFTER THEM!!!
-                                    foreach (string var_getmore in item[inb].varibles)
+                                    foreach (string var_getmore in item[itemIndex].varibles)
                                     {
                                         if (varibale == var_getmore)
                                         {
-                                            varibaletoPush = aspectSplit[indexPosition2]; //PUSHES OTHER VARIBLES except for first.
+                                            varibaletoPush = aspectSplit[indexPosition]; //PUSHES OTHER VARIBLES except for first.
                                         }
 
-                                        indexPosition2++;
+                                        indexPosition++;
                                     }
 
 
@@ -263,7 +263,7 @@ public class PageCompiler
 
                                     AllAspectCodes.Add(varibaletoPush);
                                 }
-                                foreach (string dataChecking in item[inb].varibles)
+                                foreach (string dataChecking in item[itemIndex].varibles)
                                 { // checks for varibales
 
                                     Console.WriteLine(dataChecking);
@@ -271,7 +271,7 @@ public class PageCompiler
 
 
                             }
-                            inb++;
+                            itemIndex++;
 
                         }
 
