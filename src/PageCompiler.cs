@@ -24,7 +24,7 @@ public class PageCompiler
 
     {
 
-        string cmdStartPath = Path.ChangeExtension(Path.GetDirectoryName(@filemanagement.TXTfile) + Path.DirectorySeparatorChar + filemanagement.userFileName, PageCompiler.outPutFileType);
+        string cmdStartPath = Path.ChangeExtension(Path.GetDirectoryName(filemanagement.TXTfile) + Path.DirectorySeparatorChar + filemanagement.userFileName, PageCompiler.outPutFileType);
         Console.WriteLine("Checking " + cmdStartPath);
         if (File.Exists(cmdStartPath))
         {
@@ -36,7 +36,7 @@ public class PageCompiler
             }
             else
             {
-                System.Diagnostics.Process process = System.Diagnostics.Process.Start(cmdStartPath);
+                System.Diagnostics.Process.Start(cmdStartPath);
             }
 
 
@@ -52,7 +52,7 @@ public class PageCompiler
 
     {
 
-        string cmdStartPath = Path.ChangeExtension(Path.GetDirectoryName(@filemanagement.TXTfile) + Path.DirectorySeparatorChar + filemanagement.userFileName, PageCompiler.outPutFileType);
+        string cmdStartPath = Path.ChangeExtension(Path.GetDirectoryName(filemanagement.TXTfile) + Path.DirectorySeparatorChar + filemanagement.userFileName, PageCompiler.outPutFileType);
         string exportFolder = filemanagement.userFileDir;
         Console.WriteLine("Checking " + cmdStartPath);
         Console.WriteLine(cmdStartPath);
@@ -93,7 +93,7 @@ public class PageCompiler
 
     public static void beginCompile(string[] commands)
     {
-        string aspectPath = @filemanagement.TXTfile;
+        string aspectPath = filemanagement.TXTfile;
         string workSpace = filemanagement.userFileDir + Path.DirectorySeparatorChar;
         Console.WriteLine("Compile starting");
 
@@ -125,13 +125,7 @@ public class PageCompiler
         else
         {
             Console.WriteLine("Checking for proper page end");
-            int aspectNumber = 0;
-
-
-            string spectTxtLengt = allaspectTxt.Length.ToString();
-
-            int.TryParse(spectTxtLengt, out aspectNumber);
-            aspectNumber = aspectNumber - 1;
+            int aspectNumber = allaspectTxt.Length - 1;
             Console.WriteLine(allaspectTxt[aspectNumber]);
             if (allaspectTxt[aspectNumber] != "^end")
             {
@@ -155,7 +149,7 @@ public class PageCompiler
                 using (StreamReader r = new StreamReader(projectjsonFile))
                 {
                     string json = r.ReadToEnd();
-                    dynamic item = JsonConvert.DeserializeObject<List<ProjectObJ>>(json);
+                    List<ProjectObJ> item = JsonConvert.DeserializeObject<List<ProjectObJ>>(json);
                     List<string> AllAspectCodes = new List<string>();
 
 
@@ -283,9 +277,8 @@ public class PageCompiler
                     Console.WriteLine("Writing Aspect to html");
 
 
-                    string[] aspect_test = AllAspectCodes.ToArray();
                     Console.WriteLine(filemanagement.tempPath + filemanagement.mwebDir + "jsonCode.txt");
-                    filemanagement.writeToTxt(aspect_test, filemanagement.tempPath + filemanagement.mwebDir + "jsonCode.txt");
+                    filemanagement.writeToTxt(AllAspectCodes.ToArray(), filemanagement.tempPath + filemanagement.mwebDir + "jsonCode.txt");
                 }
                 Console.WriteLine(" ");
                 Console.WriteLine(" ");
