@@ -139,16 +139,11 @@ public class filemanagement
     }
     public static void writeToTxt(string[] writeThis, string filePath)
     {
-        
-
-        string path = filePath;
-
-
         // Lines are written only when the file is new and an existing file is left unchanged;
         // either way its content is echoed to the console and it becomes TXTfile.
-        if (!File.Exists(path))
+        if (!File.Exists(filePath))
         {
-            using (StreamWriter sw = File.CreateText(path))
+            using (StreamWriter sw = File.CreateText(filePath))
             {
                 foreach (string w in writeThis)
                 {
@@ -157,7 +152,7 @@ public class filemanagement
             }
         }
 
-        using (StreamReader sr = File.OpenText(path))
+        using (StreamReader sr = File.OpenText(filePath))
         {
             string s = "";
             while ((s = sr.ReadLine()) != null)
@@ -165,7 +160,7 @@ public class filemanagement
                 Console.WriteLine(s);
             }
         }
-        TXTfile = path;
+        TXTfile = filePath;
     }
     /// <summary>
     /// Renames the temp text document to the output file type.
