@@ -37,15 +37,15 @@ namespace mweb1._0
 
                     int c = 2;
 
-                    List<string> cot = new List<string>();
+                    List<string> commandList = new List<string>();
 
                     while(c != argcount)
                     {
-                        cot.Add(args[c]);
+                        commandList.Add(args[c]);
                         c += 1;
                     }
 
-                    command = cot.ToArray();
+                    command = commandList.ToArray();
 
                     printmessage.data("COMMAND: " + string.Join(" ", command));
                 }
